@@ -1,0 +1,49 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Particles : MonoBehaviour
+{
+
+    public GameObject trace;
+    private Rigidbody velo;
+    public Transform player;
+    private int counter;
+    public float frec = 0.01f;
+
+    // Use this for initialization
+    void Start()
+    {
+        
+        // Requires an object tagged "Player" with a Rigidbody at start.
+        velo = GameObject.FindGameObjectWithTag("Player").GetComponent<Rigidbody>();
+        player = GameObject.FindGameObjectWithTag("Player").transform;
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+    /// <summary>
+    /// Spawns one trace every physics step, facing the car's horizontal velocity. 57.29578 converts
+    /// radians to degrees, so velocity (1,0,1) gives 45°.
+    /// </summary>
+    void FixedUpdate()
+    {
+        
+            Instantiate(trace, transform.position, Quaternion.Euler(new Vector3(0, 57.29578f * Mathf.Atan2(velo.velocity.x, velo.velocity.z), 0)));
+
+    }
+
+    IEnumerator Trace()
+    {
+        yield return new WaitForSeconds(frec);
+        Instantiate(trace, transform.position, Quaternion.Euler(new Vector3(0, 57.29578f * Mathf.Atan2(velo.velocity.x, velo.velocity.z), 0)));
+        Debug.Log(Vector3.Angle(velo.velocity, Vector3.forward));
+        StartCoroutine(Trace());
+    }
+
+}
