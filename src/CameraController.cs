@@ -22,6 +22,10 @@ public class CameraController : MonoBehaviour
 
     void Update()
     {
+        if (isPlayign)
+        {
+            CameraEffect();
+        }
     }
 
     void CameraEffect()
