@@ -32,12 +32,12 @@ public class JobTests
         Assert.Equal(0.5f, PlayerPrefs.GetFloat("sensitivity"));
         Assert.Equal("menu: money 0, car 2 of 3 (locked); shown: prev, next, Buy 50", Do("next"));
         Assert.Equal("menu: money 0, car 2 of 3 (locked); shown: prev, next, Buy 50", Do("buy"));
-        PlayerPrefs.SetInt("money", 200);
+        PlayerPrefs.SetInt("money", 60);
         Program.Load(0);
         Do("next");
-        Assert.Equal("menu: money 200, car 3 of 3 (locked); shown: prev, Buy 50", Do("next"));
-        Assert.Equal("menu: money 150, car 3 of 3; shown: prev, Play", Do("buy"));
-        Assert.Equal("menu: money 150, car 2 of 3 (locked); shown: prev, next, Buy 95", Do("prev"));
+        Assert.Equal("menu: money 60, car 3 of 3 (locked); shown: prev, Buy 50", Do("next"));
+        Assert.Equal("menu: money 10, car 3 of 3; shown: prev, Play", Do("buy"));
+        Assert.Equal("menu: money 10, car 2 of 3 (locked); shown: prev, next, Buy 95", Do("prev"));
         Do("next");
         Assert.StartsWith("game: car at x 0.0, z 2.0", Do("play"));
         Assert.Equal("Car 3", GameObject.FindGameObjectWithTag("Player").name);
@@ -62,11 +62,11 @@ public class JobTests
     {
         Begin(0);
         Assert.EndsWith("Play, loading", Do("ad"));
-        while (Time.timeScale > 0)
+        for (int frame = 0; frame < 100 && Time.timeScale > 0; frame++)
         {
             Host.Frame();
         }
-        Assert.Equal(0f, AudioListener.volume);
+        Assert.Equal((0f, 0f), (Time.timeScale, AudioListener.volume));
         Assert.Equal("menu: money 20, car 1 of 3; shown: next, Play", Do("wait 0"));
         Assert.Equal(1f, Time.timeScale);
         HZIncentivizedAd.fill = false;
@@ -157,6 +157,7 @@ public class JobTests
         Begin(0);
         Do("play");
         ManagerGame game = Find<ManagerGame>();
+        Do("wait 3");
         Do("swipe 300 1");
         while (GameObject.FindGameObjectWithTag("Player") != null)
         {
