@@ -32,6 +32,7 @@ public class JobTests
         Assert.Equal(0.5f, PlayerPrefs.GetFloat("sensitivity"));
         Assert.Equal("menu: money 0, car 2 of 3 (locked); shown: prev, next, Buy 50", Do("next"));
         Assert.Equal("menu: money 0, car 2 of 3 (locked); shown: prev, next, Buy 50", Do("buy"));
+        Assert.Equal("menu: money 0, car 1 of 3; shown: next, Play", Do("prev"));
         PlayerPrefs.SetInt("money", 60);
         Program.Load(0);
         Do("next");
@@ -80,7 +81,7 @@ public class JobTests
     {
         Begin(0);
         Do("youtube");
-        Assert.Contains("https://www.youtube.com/channel/", output.ToString());
+        Assert.Contains("Opening https://www.youtube.com/channel/", output.ToString());
         Do("quit");
         Assert.True(Host.quit);
     }
