@@ -33,8 +33,9 @@ public static class Program
     /// </summary>
     public static string Do(string command)
     {
-        string[] words = command.Split(' ', StringSplitOptions.RemoveEmptyEntries).Concat(new[] { "0", "0" }).ToArray();
-        float value = float.Parse(words[1], CultureInfo.InvariantCulture);
+        string[] words = command.Split(' ', StringSplitOptions.RemoveEmptyEntries).Concat(new[] { "", "", "" }).ToArray();
+        float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float value);
+        float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float hold);
         MenuManager menu = Object.FindObjectOfType<MenuManager>();
         ManagerGame game = Object.FindObjectOfType<ManagerGame>();
         GBNHZbtnReward reward = menu != null ? Object.FindObjectOfType<GBNHZbtnReward>() : game.btn1.GetComponent<GBNHZbtnReward>();
@@ -52,7 +53,7 @@ public static class Program
             "menu sensitivity" => (null, () => { menu.slider2.value = value; menu.SliderSave(); }),
             "menu youtube" => (null, menu.Click_YoutubeButton),
             "menu quit" => (null, menu.Close),
-            "game swipe" => (null, () => Swipe(value, float.Parse(words[2], CultureInfo.InvariantCulture))),
+            "game swipe" => (null, () => Swipe(value, hold)),
             "game pause" => (game.main_Panel, () => game.Pause(true)),
             "game resume" => (game.main_Panel, () => game.Pause(false)),
             "game restart" => (game.btn2.gameObject, () => game.Restart(1)),
