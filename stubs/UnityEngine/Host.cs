@@ -154,7 +154,11 @@ namespace UnityEngine
                 body.velocity = body.velocity * Math.Max(0f, 1f - body.drag * Time.step);
                 body.transform.position = body.transform.position + body.velocity * Time.step;
                 BoxCollider own = body.GetComponent<BoxCollider>();
-                foreach (BoxCollider other in colliders.Where(c => own != null && c.gameObject != body.gameObject))
+                if (own == null)
+                {
+                    continue;
+                }
+                foreach (BoxCollider other in colliders.Where(c => c.gameObject != body.gameObject))
                 {
                     if (!own.Overlaps(other))
                     {
@@ -163,8 +167,9 @@ namespace UnityEngine
                     else if (contacts.Add((own, other)))
                     {
                         bool trigger = own.isTrigger || other.isTrigger;
-                        own.gameObject.Send(trigger ? "OnTriggerEnter" : "OnCollisionEnter", trigger ? other : new Collision());
-                        other.gameObject.Send(trigger ? "OnTriggerEnter" : "OnCollisionEnter", trigger ? own : new Collision());
+                        string message = trigger ? "OnTriggerEnter" : "OnCollisionEnter";
+                        own.gameObject.Send(message, trigger ? other : new Collision());
+                        other.gameObject.Send(message, trigger ? own : new Collision());
                     }
                 }
             }
