@@ -71,7 +71,7 @@ public class PLayerController : MonoBehaviour {
         // The turn rate scales with sensitivity, from 5 at 0 to 7 at 1. angle accumulates, so the
         // heading holds after the finger lifts.
         angle += Swipe.dx * (5+PlayerPrefs.GetFloat("sensitivity")*2);
-        transform.rotation = Quaternion.Euler(transform.rotation.x, -angle, transform.rotation.z);
+        transform.rotation = Quaternion.Euler(transform.eulerAngles.x, -angle, transform.eulerAngles.z);
 
         // Body yaw jumps to swipe×210 while swiping, then eases back by 3° per physics step. It is
         // limited to ±60 when applied.
@@ -80,11 +80,11 @@ public class PLayerController : MonoBehaviour {
         else
         {
             if (angle_body > 0 && angle_body != 0)
-                angle_body -= 3f;
+                angle_body -= Mathf.Clamp(angle_body, 0, 3f);
             if (angle_body < 0 && angle_body != 0)
-                angle_body += 3f;
+                angle_body += Mathf.Clamp(-angle_body, 0, 3f);
         }
-        BodyMesh.localRotation = Quaternion.Euler(BodyMesh.rotation.x, -Mathf.Clamp(angle_body, -60, 60), BodyMesh.rotation.z);
+        BodyMesh.localRotation = Quaternion.Euler(BodyMesh.localRotation.eulerAngles.x, -Mathf.Clamp(angle_body, -60, 60), BodyMesh.localRotation.eulerAngles.z);
 
         // Each step adds at most 0.3×7 = 2.1° of wheel angle. The angle is held within ±30 and
         // eases back 2° per step without a swipe.
@@ -96,13 +96,13 @@ public class PLayerController : MonoBehaviour {
         if(Swipe.dx == 0)
         {
             if (angle2 > 0 && angle2 != 0)
-                angle2 -= 2f;
+                angle2 -= Mathf.Clamp(angle2, 0, 2f);
             if (angle2 < 0 && angle2 != 0)
-                angle2 += 2f;
+                angle2 += Mathf.Clamp(-angle2, 0, 2f);
         }
         for (int i = 0; i < Forwardwheel.Length; i++)
         {
-            Forwardwheel[i].transform.localRotation = Quaternion.Euler(Forwardwheel[0].transform.rotation.x, Mathf.Clamp(angle2, -30, 30), Forwardwheel[0].transform.rotation.z);
+            Forwardwheel[i].transform.localRotation = Quaternion.Euler(Forwardwheel[i].transform.localRotation.eulerAngles.x, Mathf.Clamp(angle2, -30, 30), Forwardwheel[i].transform.localRotation.eulerAngles.z);
         }
 
     }

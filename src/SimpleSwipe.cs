@@ -37,6 +37,7 @@ public class SimpleSwipe : MonoBehaviour
         if (Input.GetMouseButtonUp(0))
         {
             isOn = false;
+            b = false;
             dy = 0;
             dx = 0;
         }
