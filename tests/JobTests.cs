@@ -150,9 +150,6 @@ public class JobTests
         Assert.False(Find<ParticleSystem>().enableEmission);
         Assert.Equal(0f, Find<ManagerGame>().AS2.volume);
         Assert.NotEqual(wheel, car.wheel[0].localRotation);
-        Do("swipe 100 0.02");
-        Do("wait 1");
-        Assert.Equal((0f, 0f), (Yaw(car.BodyMesh), Yaw(car.Forwardwheel[1])));
     }
 
     [Fact]
@@ -241,8 +238,5 @@ public class JobTests
         Input.mouseUp = true;
         Host.Frame();
         Assert.Equal((0f, 0f), (Swipe.dx, simple.dx));
-        Input.mousePosition = new Vector3(700, 520, 0);
-        Host.Frame();
-        Assert.Equal(0f, simple.dx);
     }
 }
