@@ -9,7 +9,7 @@ public class CameraController : MonoBehaviour
     public float x;
     public float y;
 
-    private bool isPlayign = true;
+    private bool isPlaying = true;
 
     void Start()
     {
@@ -22,7 +22,7 @@ public class CameraController : MonoBehaviour
 
     void Update()
     {
-        if (isPlayign)
+        if (isPlaying)
         {
             CameraEffect();
         }
@@ -30,7 +30,7 @@ public class CameraController : MonoBehaviour
 
     void CameraEffect()
     {
-        angle += Swipe.dx * 1;
+        angle += Swipe.dx;
 
         // The tilt is clamped to [-5, 5], so the sideways offset stays within ±10.
         if (angle > 5)
@@ -60,6 +60,6 @@ public class CameraController : MonoBehaviour
     {
         // Unparenting stops the camera following the player.
         transform.SetParent(null);
-        isPlayign = false;
+        isPlaying = false;
     }
 }
