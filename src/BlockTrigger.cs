@@ -12,7 +12,7 @@ public class BlockTrigger : MonoBehaviour
     private ManagerGame gm;
     void Start()
     {
-        mg = FindObjectOfType(typeof(MapGenerator)) as MapGenerator;
+        mg = FindObjectOfType<MapGenerator>();
         player = GameObject.FindGameObjectWithTag("Player").transform;
         gm = FindObjectOfType<ManagerGame>();
 

@@ -98,7 +98,7 @@ public class ManagerGame : MonoBehaviour {
     {
         yield return new WaitForSeconds(1f);
         StartCoroutine("DelayBtn");
-        (GameObject.FindObjectOfType(typeof(LANRIDORFlurry)) as LANRIDORFlurry).pSetEventStr("User Lose");
+        FindObjectOfType<LANRIDORFlurry>().pSetEventStr("User Lose");
         main_Panel.SetActive(false);
         lose_Panel.SetActive(true);
         text_score.text = _score.ToString();
@@ -110,7 +110,7 @@ public class ManagerGame : MonoBehaviour {
 
     public void DoubleMoney()
     {
-        (GameObject.FindObjectOfType(typeof(LANRIDORFlurry)) as LANRIDORFlurry).pSetEventStr("Tap Double Money");
+        FindObjectOfType<LANRIDORFlurry>().pSetEventStr("Tap Double Money");
         PlayerPrefs.SetInt("money", PlayerPrefs.GetInt("money") + (_coins + _score / 4));
         text_score.text = (_score).ToString();
         text_money.text = ((_coins + _score / 4)*2).ToString();
@@ -126,7 +126,7 @@ public class ManagerGame : MonoBehaviour {
 
     public void Restart(int i)
     {
-        (GameObject.FindObjectOfType(typeof(LANRIDORFlurry)) as LANRIDORFlurry).pSetEventStr("Tap Restart Game");
+        FindObjectOfType<LANRIDORFlurry>().pSetEventStr("Tap Restart Game");
         Application.LoadLevel(i);
     }
 

@@ -27,7 +27,7 @@ public class MapGenerator : MonoBehaviour {
     public void Spawn()
     {
        
-        GameObject obj = Instantiate(block[Random.Range(0, block.Length)], new Vector3(prevBlock.x, prevBlock.y, prevBlock.z), Quaternion.Euler(prevBlockRot.x, prevBlockRot.y, prevBlockRot.z)) as GameObject;
+        GameObject obj = Instantiate(block[Random.Range(0, block.Length)], new Vector3(prevBlock.x, prevBlock.y, prevBlock.z), Quaternion.Euler(prevBlockRot.x, prevBlockRot.y, prevBlockRot.z));
         prevBlock = new Vector3(obj.transform.GetChild(0).position.x, obj.transform.GetChild(0).position.y, obj.transform.GetChild(0).position.z);
         prevBlockRot = new Vector3(obj.transform.GetChild(0).eulerAngles.x, obj.transform.GetChild(0).eulerAngles.y, obj.transform.GetChild(0).eulerAngles.z);
 

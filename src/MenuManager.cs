@@ -180,7 +180,7 @@ public class MenuManager : MonoBehaviour {
         // Saved before the game scene loads, where ManagerGame instantiates car[curr_car].
         PlayerPrefs.SetInt("curr_car", curr_car);
         Application.LoadLevel(1);
-        (GameObject.FindObjectOfType(typeof(LANRIDORFlurry)) as LANRIDORFlurry).pSetEventStr("Tap Play Game");
+        FindObjectOfType<LANRIDORFlurry>().pSetEventStr("Tap Play Game");
     }
 
     public void Slider()

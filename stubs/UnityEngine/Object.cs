@@ -91,8 +91,6 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object => Host.Components().OfType<T>().FirstOrDefault();
 
-        public static Object FindObjectOfType(Type type) => Host.Components().FirstOrDefault(type.IsInstanceOfType);
-
         public static T[] FindObjectsOfType<T>() where T : Object => Host.Components().OfType<T>().ToArray();
     }
 
