@@ -27,9 +27,9 @@ public class MapGenerator : MonoBehaviour {
     public void Spawn()
     {
        
-        GameObject obj = Instantiate(block[Random.Range(0, block.Length)], new Vector3(prevBlock.x, prevBlock.y, prevBlock.z), Quaternion.Euler(prevBlockRot.x, prevBlockRot.y, prevBlockRot.z));
-        prevBlock = new Vector3(obj.transform.GetChild(0).position.x, obj.transform.GetChild(0).position.y, obj.transform.GetChild(0).position.z);
-        prevBlockRot = new Vector3(obj.transform.GetChild(0).eulerAngles.x, obj.transform.GetChild(0).eulerAngles.y, obj.transform.GetChild(0).eulerAngles.z);
+        GameObject obj = Instantiate(block[Random.Range(0, block.Length)], prevBlock, Quaternion.Euler(prevBlockRot));
+        prevBlock = obj.transform.GetChild(0).position;
+        prevBlockRot = obj.transform.GetChild(0).eulerAngles;
 
     }
 }
