@@ -28,20 +28,20 @@ public class Particles : MonoBehaviour
     }
 
     /// <summary>
-    /// Spawns one trace every physics step, facing the car's horizontal velocity. 57.29578 converts
-    /// radians to degrees, so velocity (1,0,1) gives 45°.
+    /// Spawns one trace every physics step, facing the car's horizontal velocity, so velocity (1,0,1)
+    /// gives 45°.
     /// </summary>
     void FixedUpdate()
     {
         
-            Instantiate(trace, transform.position, Quaternion.Euler(new Vector3(0, 57.29578f * Mathf.Atan2(velo.velocity.x, velo.velocity.z), 0)));
+            Instantiate(trace, transform.position, Quaternion.Euler(new Vector3(0, Mathf.Rad2Deg * Mathf.Atan2(velo.velocity.x, velo.velocity.z), 0)));
 
     }
 
     IEnumerator Trace()
     {
         yield return new WaitForSeconds(frec);
-        Instantiate(trace, transform.position, Quaternion.Euler(new Vector3(0, 57.29578f * Mathf.Atan2(velo.velocity.x, velo.velocity.z), 0)));
+        Instantiate(trace, transform.position, Quaternion.Euler(new Vector3(0, Mathf.Rad2Deg * Mathf.Atan2(velo.velocity.x, velo.velocity.z), 0)));
         Debug.Log(Vector3.Angle(velo.velocity, Vector3.forward));
         StartCoroutine(Trace());
     }

@@ -141,7 +141,7 @@ public class JobTests
         Vector3 velocity = car.GetComponent<Rigidbody>().velocity;
         TraceLifeTime[] traces = Object.FindObjectsOfType<TraceLifeTime>();
         Assert.Equal(35, traces.Length);
-        Assert.Equal(Mathf.Atan2(velocity.x, velocity.z) * 57.29578f, Yaw(traces.Last().transform), 3);
+        Assert.Equal(Mathf.Atan2(velocity.x, velocity.z) * Mathf.Rad2Deg, Yaw(traces.Last().transform), 3);
 
         Assert.Contains("heading 330", Do("wait 0.7"));
         Assert.InRange(Yaw(car.BodyMesh), -3, 3);

@@ -99,6 +99,8 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public const float Rad2Deg = 57.29578f;
+
         public static float Clamp(float value, float min, float max) => Math.Clamp(value, min, max);
 
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
