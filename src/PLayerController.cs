@@ -16,7 +16,7 @@ public class PLayerController : MonoBehaviour {
     private float angle_body;
     private ParticleSystem[] ps;
     private ManagerGame gm;
-    private float angle2;
+    private float angle_wheel;
 
     // Use this for initialization
     void Start () {
@@ -88,21 +88,21 @@ public class PLayerController : MonoBehaviour {
 
         // Each step adds at most 0.3×7 = 2.1° of wheel angle. The angle is held within ±30 and
         // eases back 2° per step without a swipe.
-        angle2 += Mathf.Clamp(Swipe.dx, -0.3f, 0.3f) * 7;
-        if (angle2 > 30)
-            angle2 = 30;
-        if (angle2 < -30)
-            angle2 = -30;
+        angle_wheel += Mathf.Clamp(Swipe.dx, -0.3f, 0.3f) * 7;
+        if (angle_wheel > 30)
+            angle_wheel = 30;
+        if (angle_wheel < -30)
+            angle_wheel = -30;
         if(Swipe.dx == 0)
         {
-            if (angle2 > 0 && angle2 != 0)
-                angle2 -= Mathf.Clamp(angle2, 0, 2f);
-            if (angle2 < 0 && angle2 != 0)
-                angle2 += Mathf.Clamp(-angle2, 0, 2f);
+            if (angle_wheel > 0 && angle_wheel != 0)
+                angle_wheel -= Mathf.Clamp(angle_wheel, 0, 2f);
+            if (angle_wheel < 0 && angle_wheel != 0)
+                angle_wheel += Mathf.Clamp(-angle_wheel, 0, 2f);
         }
         for (int i = 0; i < Forwardwheel.Length; i++)
         {
-            Forwardwheel[i].transform.localRotation = Quaternion.Euler(Forwardwheel[i].transform.localRotation.eulerAngles.x, Mathf.Clamp(angle2, -30, 30), Forwardwheel[i].transform.localRotation.eulerAngles.z);
+            Forwardwheel[i].transform.localRotation = Quaternion.Euler(Forwardwheel[i].transform.localRotation.eulerAngles.x, Mathf.Clamp(angle_wheel, -30, 30), Forwardwheel[i].transform.localRotation.eulerAngles.z);
         }
 
     }

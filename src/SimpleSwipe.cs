@@ -14,17 +14,17 @@ public class SimpleSwipe : MonoBehaviour
     private float mousePrevX;
     private float mouseCurrY;
     private float mousePrevY;
-    private bool b;
-    private float dt;
+    private bool isTracking;
+    private float trackingTime;
 
     void Update()
     {
         if (Input.GetMouseButtonDown(0))
         {
-            // Opens a tracking window of 1000 s that dt counts down. Once it runs out, b clears
-            // and deltas stop updating.
-            dt = 1000;
-            b = true;
+            // Opens a tracking window of 1000 s that trackingTime counts down. Once it runs out,
+            // isTracking clears and deltas stop updating.
+            trackingTime = 1000;
+            isTracking = true;
             dy = 0;
 
             mouseCurrX = Input.mousePosition.x;
@@ -37,25 +37,25 @@ public class SimpleSwipe : MonoBehaviour
         if (Input.GetMouseButtonUp(0))
         {
             isOn = false;
-            b = false;
+            isTracking = false;
             dy = 0;
             dx = 0;
         }
 
-        if (dt < 0)
+        if (trackingTime < 0)
         {
-            dt = 0;
-            b = false;
+            trackingTime = 0;
+            isTracking = false;
         }
         else
         {
             // The unscaled option keeps swipes working while timeScale is 0.
             if (isUnscaledDeltaTime)
-                dt -= Time.unscaledDeltaTime;
+                trackingTime -= Time.unscaledDeltaTime;
             else
-                dt -= Time.deltaTime;
+                trackingTime -= Time.deltaTime;
 
-            if (b)
+            if (isTracking)
             {
                 mousePrevX = mouseCurrX;
                 mouseCurrX = Input.mousePosition.x;
