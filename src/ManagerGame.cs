@@ -112,7 +112,7 @@ public class ManagerGame : MonoBehaviour {
     {
         FindObjectOfType<LANRIDORFlurry>().pSetEventStr("Tap Double Money");
         PlayerPrefs.SetInt("money", PlayerPrefs.GetInt("money") + (_coins + _score / 4));
-        text_score.text = (_score).ToString();
+        text_score.text = _score.ToString();
         text_money.text = ((_coins + _score / 4)*2).ToString();
     }
 

@@ -125,7 +125,7 @@ public class MenuManager : MonoBehaviour {
     {
         if (i == 1 && curr_car != cars_icones.Length - 1)
         {
-            curr_car += 1; ;
+            curr_car += 1;
             cars_icones[curr_car].SetActive(true);
             cars_icones[curr_car - 1].SetActive(false);
         }
