@@ -14,7 +14,7 @@ public class GBNHZbtnReward : MonoBehaviour
 	{
 		this.loading.SetActive(true);
 		GBNHZshowReward reward = new GameObject("Reward").AddComponent<GBNHZshowReward>();
-		reward.btn = base.gameObject;
+		reward.btn = gameObject;
 		reward.rewardType = this.rewardType;
 	}
 

@@ -104,7 +104,7 @@ public class GBNHZshowReward : MonoBehaviour
             if (this.t < 0f)
             {
                 this.btn.GetComponent<GBNHZbtnReward>().EndLoading();
-                UnityEngine.Object.Destroy(base.gameObject);
+                Destroy(gameObject);
             }
             if (HZIncentivizedAd.IsAvailable())
 			{
@@ -112,7 +112,7 @@ public class GBNHZshowReward : MonoBehaviour
 				this.t = this.updatetime;
 				HZIncentivizedAd.Show();
 				this.btn.GetComponent<GBNHZbtnReward>().EndLoading();
-				UnityEngine.Object.Destroy(base.gameObject);
+				Destroy(gameObject);
 			}
 		}
 	}
