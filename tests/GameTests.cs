@@ -6,8 +6,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>One test a job of ../shared/jobs.md, through the scenes of example/ and its commands.</summary>
-public class JobTests
+/// <summary>A test for each thing the program does, through the scenes of example/ and its commands.</summary>
+public class GameTests
 {
     readonly StringWriter output = new StringWriter();
 
