@@ -6,7 +6,7 @@ public class Particles : MonoBehaviour
 {
 
     public GameObject trace;
-    private Rigidbody velo;
+    private Rigidbody rb;
     public Transform player;
     private int counter;
     public float frec = 0.01f;
@@ -16,7 +16,7 @@ public class Particles : MonoBehaviour
     {
         
         // Requires an object tagged "Player" with a Rigidbody at start.
-        velo = GameObject.FindGameObjectWithTag("Player").GetComponent<Rigidbody>();
+        rb = GameObject.FindGameObjectWithTag("Player").GetComponent<Rigidbody>();
         player = GameObject.FindGameObjectWithTag("Player").transform;
 
     }
@@ -34,15 +34,15 @@ public class Particles : MonoBehaviour
     void FixedUpdate()
     {
         
-            Instantiate(trace, transform.position, Quaternion.Euler(new Vector3(0, Mathf.Rad2Deg * Mathf.Atan2(velo.velocity.x, velo.velocity.z), 0)));
+            Instantiate(trace, transform.position, Quaternion.Euler(new Vector3(0, Mathf.Rad2Deg * Mathf.Atan2(rb.velocity.x, rb.velocity.z), 0)));
 
     }
 
     IEnumerator Trace()
     {
         yield return new WaitForSeconds(frec);
-        Instantiate(trace, transform.position, Quaternion.Euler(new Vector3(0, Mathf.Rad2Deg * Mathf.Atan2(velo.velocity.x, velo.velocity.z), 0)));
-        Debug.Log(Vector3.Angle(velo.velocity, Vector3.forward));
+        Instantiate(trace, transform.position, Quaternion.Euler(new Vector3(0, Mathf.Rad2Deg * Mathf.Atan2(rb.velocity.x, rb.velocity.z), 0)));
+        Debug.Log(Vector3.Angle(rb.velocity, Vector3.forward));
         StartCoroutine(Trace());
     }
 
